@@ -182,9 +182,9 @@ namespace Caos
             {
                 instance.Pause();
             }
-            // The buttons are rescaled only once, and only when the width differs from 1920. A
-            // later resolution change is not picked up.
-            if (Settings.Width != 1920 && !refreshed)
+            // The buttons and the credits rectangle are scaled only once. A later resolution
+            // change is not picked up.
+            if (!refreshed)
             {
                 foreach (Drawable2D d in mainMenu.Drawables.Values)
                 {

@@ -19,6 +19,7 @@ namespace Caos
         public Chase(Game game) : base(game)
         {
             reader = new FileReader("ConfigFile/Chase.txt");
+            lose = false;
         }
 
         protected override void LoadContent()

@@ -139,11 +139,11 @@ namespace Caos
             KeyboardState state = Keyboard.GetState();
             if (state.IsKeyDown(Settings.PEsci)) this.Exit();
 
-            // The reset key rebuilds the stages and the component list at once, without changing
-            // isRunning.
+            // The reset key restarts the run the way the menu starts one.
             if (Keyboard.GetState().IsKeyDown(Settings.PReset))
             {
                 reset();
+                start();
             }
 
 
@@ -225,9 +225,11 @@ namespace Caos
 
             //lista dei mini-giochi
             miniGames.Add(new LanciaFormichieri(this));
+            miniGames.Add(new MiniGameBattle(this));
+            miniGames.Add(new Chase(this));
 
             // Fisher–Yates shuffle: working from the end, each slot n swaps with a random k in
-            // 0..n; with a single stage listed, n starts at 1 and the loop never runs.
+            // 0..n.
             Random rnd = new Random(DateTime.Now.Millisecond);
             int n = miniGames.Count;
             while (n > 1)
