@@ -253,7 +253,8 @@ namespace Caos.Tests
             if (win)
             {
                 foreach (Func<bool> step in p.Win(stage)) yield return step;
-                yield return () => p.Main.Active;
+                // The main stage resumes, or, after the last stage, the win screen shows.
+                yield return () => p.Main == null || p.Main.Active;
                 Assert.False(p.Menu.loseMenu.IsVisible);
                 yield break;
             }

@@ -17,6 +17,11 @@ namespace Caos.Tests
 {
     class Play : Game1
     {
+        /// <summary>
+        /// Every game stays referenced: a finalized game disposes itself, and the next game
+        /// crashes.
+        /// </summary>
+        static readonly List<Play> played = new List<Play>();
         readonly IEnumerator<Func<bool>> script;
         readonly int limit;
         Func<bool> waiting = () => true;
@@ -37,6 +42,7 @@ namespace Caos.Tests
         {
             X("mousemove 960 540");
             Play game = new Play(script, seconds * 60);
+            played.Add(game);
             try
             {
                 game.Run();
@@ -47,7 +53,7 @@ namespace Caos.Tests
             }
             if (game.failure != null)
                 throw new Exception("frame " + game.Frame, game.failure);
-            Assert.False(game.TimedOut, "timed out");
+            Assert.False(game.TimedOut, "timed out on " + (game.Short() ?? game.Main)?.GetType().Name + ", lose screen " + game.Menu.loseMenu.IsVisible + ", main menu " + game.Menu.mainMenu.IsVisible);
             return game;
         }
 
