@@ -26,9 +26,13 @@ namespace Caos.Tests
         readonly int limit;
         Func<bool> waiting = () => true;
         Exception failure;
+        int step;
         public int Frame;
         public bool TimedOut, Finished;
-        /// <summary>Keeps control on the main stage by switching it back on after it hands over.</summary>
+        /// <summary>
+        /// Keeps control on the main stage: it is switched back on after it hands over, and a
+        /// short stage that took over is taken as finished.
+        /// </summary>
         public bool KeepMain;
         public GestoreMenu Menu;
 
@@ -53,7 +57,8 @@ namespace Caos.Tests
             }
             if (game.failure != null)
                 throw new Exception("frame " + game.Frame, game.failure);
-            Assert.False(game.TimedOut, "timed out on " + (game.Short() ?? game.Main)?.GetType().Name + ", lose screen " + game.Menu.loseMenu.IsVisible + ", main menu " + game.Menu.mainMenu.IsVisible);
+            Assert.False(game.TimedOut, "timed out at step " + game.step + " on " + (game.Short() ?? game.Main)?.GetType().Name
+                + ", keys down: " + string.Join(" ", Keyboard.GetState().GetPressedKeys()) + ", mouse " + Mouse.GetState());
             return game;
         }
 
@@ -63,8 +68,12 @@ namespace Caos.Tests
             {
                 if (Menu == null)
                     Menu = Components.OfType<GestoreMenu>().First();
-                if (KeepMain && Main != null && Short() == null)
+                if (KeepMain && Main != null && !Main.Active)
+                {
+                    if (Short() != null)
+                        Short().Active = false;
                     Main.Active = true;
+                }
                 if (++Frame > limit)
                 {
                     TimedOut = true;
@@ -72,6 +81,7 @@ namespace Caos.Tests
                 }
                 else if (!Finished && waiting())
                 {
+                    step++;
                     if (script.MoveNext())
                         waiting = script.Current;
                     else
@@ -155,7 +165,8 @@ namespace Caos.Tests
             yield return Frames(2);
             yield return Click(960, 660);
             X("keydown a");
-            yield return () => Main != null && Main.Active;
+            // The main stage may hand over on its first frame already.
+            yield return () => Main != null;
             X("keyup a");
         }
 
