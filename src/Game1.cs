@@ -139,9 +139,13 @@ namespace Caos
             KeyboardState state = Keyboard.GetState();
             if (state.IsKeyDown(Settings.PEsci)) this.Exit();
 
-            // The reset key restarts the run the way the menu starts one.
-            if (Keyboard.GetState().IsKeyDown(Settings.PReset))
+            // During play the reset key stops the music of the stages it throws away and restarts
+            // the run the way the menu starts one; while the menu shows it does nothing.
+            if (isRunning && Keyboard.GetState().IsKeyDown(Settings.PReset))
             {
+                mainGame.levelInstance.Stop();
+                foreach (MiniGame minigame in this.miniGames)
+                    minigame.levelInstance.Stop();
                 reset();
                 start();
             }

@@ -120,6 +120,7 @@ namespace Caos
             int randInt;
             if (isFinal)
             {
+                levelInstance.Stop();
                 ((Game1)Game).win();
             }
             // elapsedTime starts at 0, so the first obstacle spawns on the first update.

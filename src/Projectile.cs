@@ -23,6 +23,7 @@ namespace Caos
                     //verififca se acerta no jogador 1
                     if (((Drawable)gObj.mComponents[0]).Name.Equals("P1"))
                     {
+                        Container.MiniGame.levelInstance.Stop();
                         ((Game1)Container.MiniGame.Game).lose();
                     }
 

@@ -227,12 +227,17 @@ namespace Caos.Tests
         {
             foreach (Func<bool> step in p.StartRun()) yield return step;
             p.KeepMain = true;
+            MainGame main = p.Main;
             yield return p.Frames(60);
             Play.X("keydown l");
             yield return () => Play.Named(p.Main, "RayShoot").Any(r => r.CollisionRectangle.Width > 300);
             Play.X("keydown a");
             yield return () => p.Menu.loseMenu.IsVisible;
             Play.X("keyup a keyup l");
+            Assert.Equal(SoundState.Stopped, main.levelInstance.State);
+            // The reset key does nothing while the menu shows.
+            foreach (Func<bool> step in p.Tap("p")) yield return step;
+            Assert.True(p.Menu.loseMenu.IsVisible);
             Assert.Equal(new IGameComponent[] { p.Menu }, p.Components);
             yield return p.Click(350, 620);
             yield return p.Frames(2);
@@ -330,6 +335,7 @@ namespace Caos.Tests
         static IEnumerable<Func<bool>> WholeRun(Play p)
         {
             foreach (Func<bool> step in p.StartRun()) yield return step;
+            MainGame main = p.Main;
             for (int i = 0; i < 3; i++)
             {
                 yield return () => p.Short() != null;
@@ -338,6 +344,7 @@ namespace Caos.Tests
             yield return () => p.Menu.winMenu.IsVisible;
             yield return p.Frames(3);
             Assert.Equal(SoundState.Playing, Play.Field<SoundEffectInstance>(p.Menu, "winInstance").State);
+            Assert.Equal(SoundState.Stopped, main.levelInstance.State);
             yield return p.Click(350, 620);
             yield return p.Frames(2);
             Assert.True(p.Menu.mainMenu.IsVisible && !p.Menu.winMenu.IsVisible);
@@ -357,9 +364,14 @@ namespace Caos.Tests
                 if (i == 1)
                     yield return p.HandOverTo<MiniGame>();
                 MainGame old = p.Main;
+                MiniGame stage = p.Short() ?? old;
+                yield return () => stage.levelInstance.State != SoundState.Stopped;
                 foreach (Func<bool> step in p.Tap("p")) yield return step;
                 MainGame fresh = p.Main;
                 Assert.NotSame(old, fresh);
+                // The music of what was thrown away has stopped.
+                Assert.Equal(SoundState.Stopped, old.levelInstance.State);
+                Assert.Equal(SoundState.Stopped, stage.levelInstance.State);
                 yield return p.Frames(3);
                 // The fresh main stage has played: it spawned its first obstacle, and it still has
                 // control or has handed it over.
