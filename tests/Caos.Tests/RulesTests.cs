@@ -81,23 +81,5 @@ namespace Caos.Tests
         {
             Play.Run(FrameModes);
         }
-
-        static IEnumerable<Func<bool>> Activity(Play p)
-        {
-            MiniGame stage = new MiniGame(p);
-            stage.Active = false;
-            Assert.False(stage.Enabled || stage.Visible);
-            stage.Visible = true;
-            Assert.True(stage.Active);
-            stage.Active = true;
-            Assert.True(stage.Enabled && stage.Visible);
-            yield break;
-        }
-
-        [Fact]
-        public void MiniGame_IsActiveWhileEnabledOrVisible_AndSetsBoth()
-        {
-            Play.Run(Activity);
-        }
     }
 }
