@@ -27,7 +27,7 @@ namespace Caos
             try
             {
                 int value = -1;
-                System.IO.StreamReader file = new System.IO.StreamReader(dir);
+                using System.IO.StreamReader file = new System.IO.StreamReader(dir);
                 while ((line = file.ReadLine()) != null)
                 {
                     if (line[0] == key)
@@ -52,7 +52,7 @@ namespace Caos
         public float getValueFloat(Char key)
         {
             float value = -1;
-            System.IO.StreamReader file = new System.IO.StreamReader(dir);
+            using System.IO.StreamReader file = new System.IO.StreamReader(dir);
             while ((line = file.ReadLine()) != null)
             {
                 if (line[0] == key)

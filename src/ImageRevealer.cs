@@ -19,10 +19,9 @@ namespace Caos
 
         public override void Update(GameTime gameTime)
         {
-            // SRect width is set in source pixels from a scaled width, so the two match only when
-            // ratioW is 1.
+            // SRect width is in source pixels, so the scaled width is divided by ratioW.
             if(width <= d.SingleWidthE) { 
-                 d.SRect = new Rectangle(d.SRect.X, d.SRect.Y, (int) width, d.SRect.Height);
+                 d.SRect = new Rectangle(d.SRect.X, d.SRect.Y, (int) (width / Settings.ratioW), d.SRect.Height);
                  width += gameTime.ElapsedGameTime.Milliseconds * incrRatio;
             }
             else

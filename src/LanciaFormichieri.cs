@@ -42,10 +42,8 @@ namespace Caos
             AddGameObject(obj);
 
             Texture2D braveHeart = Game.Content.Load<Texture2D>("Texture/Characters/braveheart_anim");
-            // This object's rectangle and drawable use the player texture, not braveHeart. Only
-            // the vertical position comes from braveHeart's height.
-            obj = new GameObject(new Vector2(200, 750 - braveHeart.Height), 0, new Rectangle(200, 750 - braveHeart.Height, player.Width/2, player.Height));
-            drawable = new Drawable("P1", player, 2, Settings.P1Tasto, reader.getValueInt('t'), 2, 1, 2, null);
+            obj = new GameObject(new Vector2(200, 750 - braveHeart.Height), 0, new Rectangle(200, 750 - braveHeart.Height, braveHeart.Width/2, braveHeart.Height));
+            drawable = new Drawable("P1", braveHeart, 2, Settings.P1Tasto, reader.getValueInt('t'), 2, 1, 2, null);
             obj.AddComponent(drawable);
             AddGameObject(obj);
 
@@ -115,7 +113,7 @@ namespace Caos
                         // If the list shrank under the loop, neither finishing nor losing is
                         // decided in this pass.
                         finished = false;
-                        lost = false;
+                        lost = true;
                     }
                 }
 
@@ -139,12 +137,13 @@ namespace Caos
                 }
 
                 // Once the shots run out, shooting is disabled, and unless the 'JumpShoot' flag
-                // was seen, the game is lost. This is checked again on every later frame.
+                // was seen or the target is gone, the game is lost. This is checked again on every
+                // later frame.
                 if (nShoots >= maxShoots)
                 {
                     levelInstance.Stop();
                     player.RemoveComponent(playerComponent);
-                    if (!lost)
+                    if (!lost && !finished)
                     {
                         ((Game1)Game).lose();
                     }

@@ -4,8 +4,8 @@
  * come first, counted down from millisecondsForIntro. After that, each frame updates every object,
  * scans them by Drawable name for enemies and SinShoot objects, and counts player two's presses.
  * The stage deactivates itself once no enemy is left, which Game1 takes as finished. When the
- * press count reaches the configured limit, firing is removed, and if no SinShoot object remains
- * the run is lost.
+ * press count reaches the configured limit, firing is removed, and if an enemy but no SinShoot
+ * object remains the run is lost.
  */
 using System;
 using System.Linq;
@@ -69,7 +69,7 @@ namespace Caos
                 {
                     int x = Settings.Width - 200 + i * 200;
                     int y = 170 + j * 200;
-                    newGo = new GameObject(new Vector2(x, y), 0f, new Rectangle(x, y, bullyT.Width, bullyT.Height));
+                    newGo = new GameObject(new Vector2(x, y), 0f, new Rectangle(x, y, bullyT.Width / 3, bullyT.Height));
                     newGo.AddComponent(new Drawable("Verruca", bullyT, 3, Keys.I, 100, 4, 1, 3));
                     AddGameObject(newGo);
                 }
@@ -125,10 +125,10 @@ namespace Caos
                     }
                     else
                     {
-                        // When the list has shrunk past this index, finished is cleared so the
-                        // stage does not end this frame, and lost is cleared as well.
+                        // When the list has shrunk past this index, neither finishing nor losing
+                        // is decided this frame.
                         finished = false;
-                        lost = false;
+                        lost = true;
                     }
                 }
 
@@ -153,7 +153,8 @@ namespace Caos
                     Active = false;
                 }
                 // Once the limit is reached, this block runs on every later frame: firing is taken
-                // away, and lose is called on any frame where no SinShoot object was found.
+                // away, and lose is called on any frame where an enemy but no SinShoot object was
+                // found.
                 if (nShoots >= maxShoots)
                 {
                     levelInstance.Stop();
@@ -161,7 +162,7 @@ namespace Caos
 
                     
 
-                    if (!lost)
+                    if (!lost && !finished)
                         ((Game1)Game).lose();
 
                    

@@ -45,10 +45,11 @@ namespace Caos
                     base.Update(gameTime);
                 }
 
-                // For negative speed, dec is scaled by elapsed ms.
+                // For negative speed, dec scaled by elapsed ms is added until speed reaches 0 or
+                // above.
                 if (inertiaSpeed < 0 && -speed > 0)
                 {
-                    speed -= dec * gameTime.ElapsedGameTime.Milliseconds;
+                    speed += dec * gameTime.ElapsedGameTime.Milliseconds;
                     base.Update(gameTime);
                 }
             }

@@ -255,6 +255,8 @@ namespace Caos.Tests
             foreach (Func<bool> step in p.StartRun()) yield return step;
             yield return p.HandOverTo<T>();
             MiniGame stage = p.Short();
+            // Each enemy is hit where it is drawn: one frame of its strip.
+            Assert.All(Play.Named(stage, "Verruca"), e => Assert.Equal(150, e.CollisionRectangle.Width));
             if (win)
             {
                 foreach (Func<bool> step in p.Win(stage)) yield return step;
@@ -266,7 +268,7 @@ namespace Caos.Tests
             yield return () => stage.showedIntro;
             if (stage is LanciaFormichieri)
             {
-                // Both shots thrown before the first lands.
+                // Two quick throws knock each other out.
                 foreach (Func<bool> step in p.Tap("a").Concat(p.Tap("a"))) yield return step;
             }
             else if (stage is MiniGameBattle)

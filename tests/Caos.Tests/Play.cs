@@ -195,12 +195,17 @@ namespace Caos.Tests
             yield return () => stage.showedIntro;
             if (stage is LanciaFormichieri)
             {
+                // The first throw hits while the last one allowed is still in flight.
+                foreach (Func<bool> step in Tap("a")) yield return step;
+                yield return Frames(12);
                 foreach (Func<bool> step in Tap("a")) yield return step;
             }
             else if (stage is MiniGameBattle)
             {
                 GameObject gun = Named(stage, "P1").Single();
-                foreach (Func<bool> step in Tap("l").Concat(Tap("l"))) yield return step;
+                // Two shots clear the top row and two miss; the last two allowed clear the bottom row.
+                for (int i = 0; i < 4; i++)
+                    foreach (Func<bool> step in Tap("l")) yield return step;
                 X("keydown a");
                 yield return () => gun.NewPosition.Y > 320 && gun.NewPosition.Y < 380;
                 X("keyup a");

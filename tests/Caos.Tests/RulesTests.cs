@@ -81,5 +81,37 @@ namespace Caos.Tests
         {
             Play.Run(FrameModes);
         }
+
+        static IEnumerable<Func<bool>> RayReveal(Play p)
+        {
+            float ratioW = Settings.ratioW;
+            Settings.ratioW = 0.5f;
+            try
+            {
+                Drawable ray = new Drawable("RayShoot", new Texture2D(p.GraphicsDevice, 100, 10));
+                GameObject shot = new GameObject(Vector2.Zero, 0, Rectangle.Empty);
+                shot.AddComponent(ray);
+                ImageRevealer revealer = new ImageRevealer(ray, 1);
+                shot.AddComponent(revealer);
+                GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(20));
+                for (int i = 0; i < 4; i++)
+                    revealer.Update(frame);
+                Assert.Equal(50, shot.CollisionRectangle.Width);
+                // Grown to its full scaled width of 50 px, the ray shows the whole texture.
+                revealer.Update(frame);
+                Assert.Equal(new Rectangle(0, 0, 100, 10), ray.SRect);
+            }
+            finally
+            {
+                Settings.ratioW = ratioW;
+            }
+            yield break;
+        }
+
+        [Fact]
+        public void ImageRevealer_RevealsTheTextureInProportionOnAScaledScreen()
+        {
+            Play.Run(RayReveal);
+        }
     }
 }
