@@ -111,10 +111,10 @@ namespace Caos
         Bottone AudioON;
         Bottone AudioOFF;
         Bottone Quit;
-        Bottone Quit2;
-        Bottone Quit22;
-        Bottone Replay2;
-        Bottone Replay;
+        Bottone WinQuit;
+        Bottone LoseQuit;
+        Bottone LoseReplay;
+        Bottone WinReplay;
         Bottone Start;
 
         public GestoreMenu(Game game) : base(game) { }
@@ -140,8 +140,8 @@ namespace Caos
             mainMenu.AddDrawable2D("Start", Start);
             mainMenu.Show();
 
-            Quit2 = new Bottone(Game.Content.Load<Texture2D>("Texture/UI/Quitend"), new Vector2(1360, 620));
-            Replay = new Bottone(Game.Content.Load<Texture2D>("Texture/UI/playagain"), new Vector2(350, 620));
+            WinQuit = new Bottone(Game.Content.Load<Texture2D>("Texture/UI/Quitend"), new Vector2(1360, 620));
+            WinReplay = new Bottone(Game.Content.Load<Texture2D>("Texture/UI/playagain"), new Vector2(350, 620));
 
             sound = Game.Content.Load<SoundEffect>("Audio/mus_intro");
             instance = sound.CreateInstance();
@@ -152,16 +152,16 @@ namespace Caos
             winInstance.IsLooped = true;
 
             winMenu = new Menu();
-            winMenu.AddDrawable2D("Quit2", Quit2);
-            winMenu.AddDrawable2D("Replay", Replay);
+            winMenu.AddDrawable2D("Quit2", WinQuit);
+            winMenu.AddDrawable2D("Replay", WinReplay);
             winMenu.Hide();
 
-            Quit22 = new Bottone(Game.Content.Load<Texture2D>("Texture/UI/Quitend"), new Vector2(1360, 620));
-            Replay2 = new Bottone(Game.Content.Load<Texture2D>("Texture/UI/playagain"), new Vector2(350, 620));
+            LoseQuit = new Bottone(Game.Content.Load<Texture2D>("Texture/UI/Quitend"), new Vector2(1360, 620));
+            LoseReplay = new Bottone(Game.Content.Load<Texture2D>("Texture/UI/playagain"), new Vector2(350, 620));
 
             loseMenu = new Menu();
-            loseMenu.AddDrawable2D("Quit2", Quit22);
-            loseMenu.AddDrawable2D("Replay", Replay2);
+            loseMenu.AddDrawable2D("Quit2", LoseQuit);
+            loseMenu.AddDrawable2D("Replay", LoseReplay);
             loseMenu.Hide();
 
             creditMenu = new Menu();

@@ -26,10 +26,10 @@ namespace Caos
         {
             Scenario = Game.Content.Load<Texture2D>("Texture/Scenario/bkg_minigame1");
 
-            GameObject temp = new GameObject(Vector2.Zero, 0, Rectangle.Empty);
+            GameObject newGo = new GameObject(Vector2.Zero, 0, Rectangle.Empty);
             // The background is added first so it is drawn before the other objects.
-            temp.AddComponent(new Drawable("Scenario", Scenario, null));
-            AddGameObject(temp);
+            newGo.AddComponent(new Drawable("Scenario", Scenario, null));
+            AddGameObject(newGo);
 
             P1 = Game.Content.Load<Texture2D>("Texture/Characters/Re");
             player = new GameObject(new Vector2(600, 675), 0, new Rectangle(600, 675, P1.Width, P1.Height));

@@ -25,17 +25,17 @@ namespace Caos
 
         protected override void LoadContent()
         {
-            Texture2D temp = Game.Content.Load<Texture2D>("Texture/Scenario/bkg_minigame3");
+            Texture2D bkg = Game.Content.Load<Texture2D>("Texture/Scenario/bkg_minigame3");
             GameObject obj = new GameObject(Vector2.Zero, 0, Rectangle.Empty);
-            obj.AddComponent(new Drawable("Scenario", temp, null));
+            obj.AddComponent(new Drawable("Scenario", bkg, null));
             AddGameObject(obj);
 
-            Texture2D player = Game.Content.Load<Texture2D>("Texture/Characters/calcia-formichiere");
+            Texture2D playerT = Game.Content.Load<Texture2D>("Texture/Characters/calcia-formichiere");
             // The collision rectangle uses a third of the texture width, matching its 3 animation
             // frames.
-            obj = new GameObject(new Vector2(700, 250 - player.Height), 0, new Rectangle(700, 250 - player.Height, player.Width / 3, player.Height));
+            obj = new GameObject(new Vector2(700, 250 - playerT.Height), 0, new Rectangle(700, 250 - playerT.Height, playerT.Width / 3, playerT.Height));
             this.player = obj;
-            Drawable drawable = new Drawable("P1", player, 3, Settings.P1Tasto, reader.getValueInt('t'), 2, 1, 2, null);
+            Drawable drawable = new Drawable("P1", playerT, 3, Settings.P1Tasto, reader.getValueInt('t'), 2, 1, 2, null);
             obj.AddComponent(drawable);
             playerComponent = new JumpShoot(Settings.P1Tasto, Settings.P2Tasto, drawable.SingleWidthE, drawable.HeightE, reader.getValueFloat('v'), reader.getValueInt('k'), reader.getValueFloat('g'), reader.getValueFloat('z'));
             obj.AddComponent(playerComponent);

@@ -82,13 +82,13 @@ namespace Caos
             Ostacoli[1] = Game.Content.Load<Texture2D>("Texture/Scenario/Ostacolo basso");
 
 
-            Texture2D proiettileT = Game.Content.Load<Texture2D>("Texture/Characters/llama");
+            Texture2D llamaT = Game.Content.Load<Texture2D>("Texture/Characters/llama");
             Texture2D playerT = Game.Content.Load<Texture2D>("Texture/Characters/player2");
 
-            Drawable llamaDrawable = new Drawable("P1", proiettileT, laFiammaS);
+            Drawable llamaDrawable = new Drawable("P1", llamaT, laFiammaS);
             Drawable playerDrawable = new Drawable("P2", playerT, 2, Keys.Q, 
                 reader.getValueInt('t'), 2, 0, 1); 
-            newGo = new GameObject(new Vector2(300, 1080 - 100 - proiettileT.Height), 0f, new Rectangle(50, 1080 - 100, proiettileT.Width, proiettileT.Height));
+            newGo = new GameObject(new Vector2(300, 1080 - 100 - llamaT.Height), 0f, new Rectangle(50, 1080 - 100, llamaT.Width, llamaT.Height));
             newGo.AddComponent(llamaDrawable);   //immagine
             newGo.AddComponent(new Jump(Settings.P1Tasto, reader.getValueFloat('z'), reader.getValueFloat('g'), laFiammaInstance));     
             newGo.AddComponent(new StaticPhysic(llamaDrawable, playerDrawable));     

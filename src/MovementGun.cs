@@ -5,24 +5,23 @@ namespace Caos
 {
     /// <summary>
     /// While held, moves the object up and down between s0 - range and s0 + range at v0 px per ms.
-    /// Despite its name, directionUp increases Y.
     /// </summary>
     class MovementGun : Component
     {
         Keys moveKey;
-        bool directionUp;
+        bool directionDown;
         float s0;   //posição y inicial do gun
         float v0;
         float range;
         float time;
 
 
-        public MovementGun(Keys key, float vZ, float sZ, float movRange, bool startDirectionUp)
+        public MovementGun(Keys key, float vZ, float sZ, float movRange, bool startDirectionDown)
         {
             moveKey = key;
             v0 = vZ * Settings.ratioH;
             s0 = sZ;
-            directionUp = startDirectionUp;
+            directionDown = startDirectionDown;
             range = movRange;
         }
 
@@ -34,22 +33,22 @@ namespace Caos
             if (keyboard.IsKeyDown(moveKey))
             {
                 time = gameTime.ElapsedGameTime.Milliseconds;
-                if (directionUp)
+                if (directionDown)
                 {
                     Container.NewPosition.Y += time * v0;
-                    //upper boundary flag
+                    //bottom boundary flag
                     if (Container.NewPosition.Y > s0 + range)
                     {
-                        directionUp = false;
+                        directionDown = false;
                     }
                 }
                 else
                 {
                     Container.NewPosition.Y -= time * v0;
-                    //bottom boundary flag
+                    //upper boundary flag
                     if (Container.NewPosition.Y < s0 - range)
                     {
-                        directionUp = true;
+                        directionDown = true;
                     }
 
                 }
@@ -58,10 +57,10 @@ namespace Caos
             else if (Keyboard.GetState().IsKeyUp(moveKey))
             {
                 // Direction flips on every frame the key is up.
-                if (directionUp)
-                    directionUp = false;
+                if (directionDown)
+                    directionDown = false;
                 else
-                    directionUp = true;
+                    directionDown = true;
 
             }
         }

@@ -17,12 +17,12 @@ namespace Caos
 
         protected bool enableSlide = false;
 
-        public Keys moveKey;
+        public Keys kickKey;
         public MovementJump(Keys keys, Vector2 StartVel, Vector2 Gravity)
         {
             velocity = StartVel * Settings.ratioH;
             gravity = Gravity * Settings.ratioH;
-            moveKey = keys;
+            kickKey = keys;
         }
 
         public override void Update(GameTime gameTime)
@@ -45,7 +45,7 @@ namespace Caos
 
             // The kick works only while Y lies between Height minus Height/2.307 and Height minus
             // Height/2.72; e.g. Height 480 gives about 272 to 303.
-            if (Keyboard.GetState().IsKeyDown(moveKey) && Container.NewPosition.Y > Settings.Height - (Settings.Height / 2.307f) && Container.NewPosition.Y < Settings.Height - (Settings.Height / 2.72f))
+            if (Keyboard.GetState().IsKeyDown(kickKey) && Container.NewPosition.Y > Settings.Height - (Settings.Height / 2.307f) && Container.NewPosition.Y < Settings.Height - (Settings.Height / 2.72f))
             {
                 enableSlide = true;
                 velocity.Y = 0.1f;
