@@ -29,7 +29,7 @@ namespace Caos
             else
             {
                 // Without a texture, a fixed half-size of 71 by 23 is subtracted instead.
-                Position = new Vector2(position.X, position.Y) - new Vector2(71, 23);
+                Position = position - new Vector2(71, 23);
             }
         }
 
@@ -188,15 +188,15 @@ namespace Caos
             {
                 foreach (Drawable2D d in mainMenu.Drawables.Values)
                 {
-                    ((Bottone)d).Refresh();
+                    d.Refresh();
                 }
                 foreach (Drawable2D d in winMenu.Drawables.Values)
                 {
-                    ((Bottone)d).Refresh();
+                    d.Refresh();
                 }
                 foreach (Drawable2D d in loseMenu.Drawables.Values)
                 {
-                    ((Bottone)d).Refresh();
+                    d.Refresh();
                 }
                 float percWidth = Settings.Width / 1920f;
                 float percHeight = Settings.Height / 1080f;

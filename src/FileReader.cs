@@ -24,26 +24,18 @@ namespace Caos
         public int getValueInt(Char key)
         {
             // Returns -1 when no line starts with the key. An empty line makes line[0] throw.
-            try
+            int value = -1;
+            using System.IO.StreamReader file = new System.IO.StreamReader(dir);
+            while ((line = file.ReadLine()) != null)
             {
-                int value = -1;
-                using System.IO.StreamReader file = new System.IO.StreamReader(dir);
-                while ((line = file.ReadLine()) != null)
+                if (line[0] == key)
                 {
-                    if (line[0] == key)
-                    {
-                        String subString = line.Substring(2);
-                        value = Convert.ToInt32(subString);
-                        break;
-                    }
+                    String subString = line.Substring(2);
+                    value = Convert.ToInt32(subString);
+                    break;
                 }
-                file.Close();
-                return value;
             }
-            catch (Exception)
-            {
-                throw;
-            }
+            return value;
         }
         /// <summary>
         /// float.Parse uses the current culture, so the decimal separator in the file must match
@@ -62,7 +54,6 @@ namespace Caos
                     break;
                 }
             }
-            file.Close();
             return value;
         }
     }

@@ -42,16 +42,12 @@ namespace Caos
                     Texture2D projectile = Container.MiniGame.DefaultPrjTxt;
                     // nParentSingleWidth and nParentHeight are added to the scaled position, so
                     // they must already be in scaled pixels.
-                    Vector2 newPosition = Container.NewPosition + new Vector2((float)nParentSingleWidth, (float)nParentHeight / 2);
+                    Vector2 newPosition = Container.NewPosition + new Vector2(nParentSingleWidth, (float)nParentHeight / 2);
                     // Converted back to design units because the GameObject constructor scales
                     // again.
                     newPosition.X = newPosition.X / Settings.ratioW;
                     newPosition.Y = newPosition.Y / Settings.ratioH;
                     newPosition.Y = newPosition.Y - projectile.Height / 2f;
-                    int eWidth = (int)((float)projectile.Width * Settings.ratioW);
-                    int eHeight = (int)((float)projectile.Height * Settings.ratioH);
-                    if (eWidth == 0) eWidth = 1;
-                    if (eHeight == 0) eHeight = 1;
                     GameObject shootObj = new GameObject(newPosition, 0, new Rectangle((int)newPosition.X, (int)newPosition.Y, projectile.Width, projectile.Height));
                     shootObj.AddComponent(new Drawable("JumpShoot", projectile));
                     // The vertical start speed is fixed at -1, upward, before the ratioH scaling.

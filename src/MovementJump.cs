@@ -32,7 +32,7 @@ namespace Caos
             // Gravity is added once per frame regardless of elapsed time, while position uses
             // elapsed ms.
             velocity += gravity;
-            Container.NewPosition += velocity * (float)gameTime.ElapsedGameTime.Milliseconds;
+            Container.NewPosition += velocity * gameTime.ElapsedGameTime.Milliseconds;
             Container.CollisionRectangle = new Rectangle((int)Container.NewPosition.X, (int)Container.NewPosition.Y, Container.CollisionRectangle.Width, Container.CollisionRectangle.Height);
             // The floor at two thirds of the screen height applies only after the kick enabled
             // sliding. There it bounces with -0.6 and loses speed by friction.

@@ -36,12 +36,12 @@ namespace Caos
                 //Projectile used
                 Texture2D projectile = Container.MiniGame.DefaultPrjTxt;
                 //Calculate Position
-                Vector2 newPosition = Container.NewPosition + new Vector2((float)nParentSingleWidth, (float)nParentHeight / 2);
+                Vector2 newPosition = Container.NewPosition + new Vector2(nParentSingleWidth, (float)nParentHeight / 2);
                 newPosition.X = newPosition.X / Settings.ratioW;
                 newPosition.Y = newPosition.Y / Settings.ratioH;
                 newPosition.Y = newPosition.Y - projectile.Height / 2f;
-                int eWidth = (int)((float)projectile.Width * Settings.ratioW);
-                int eHeight = (int)((float)projectile.Height * Settings.ratioH);
+                int eWidth = (int)(projectile.Width * Settings.ratioW);
+                int eHeight = (int)(projectile.Height * Settings.ratioH);
                 if (eWidth == 0) eWidth = 1;
                 if (eHeight == 0) eHeight = 1;
                 // Criar o objeto

@@ -44,14 +44,10 @@ namespace Caos
                     Texture2D projectile = Container.MiniGame.DefaultPrjTxt;
                     // Same spawn rule as LineShoot: right middle of the parent, converted back to
                     // design units.
-                    Vector2 newPosition = Container.NewPosition + new Vector2((float)nParentSingleWidth, (float)nParentHeight / 2);
+                    Vector2 newPosition = Container.NewPosition + new Vector2(nParentSingleWidth, (float)nParentHeight / 2);
                     newPosition.X = newPosition.X / Settings.ratioW;
                     newPosition.Y = newPosition.Y / Settings.ratioH;
                     newPosition.Y = newPosition.Y - projectile.Height / 2f;
-                    int eWidth = (int)((float)projectile.Width * Settings.ratioW);
-                    int eHeight = (int)((float)projectile.Height * Settings.ratioH);
-                    if (eWidth == 0) eWidth = 1;
-                    if (eHeight == 0) eHeight = 1;
                     GameObject shootObj = new GameObject(newPosition, 0, new Rectangle((int)newPosition.X, (int)newPosition.Y, projectile.Width, projectile.Height));
                     shootObj.AddComponent(new Drawable("SinShoot", projectile));
                     // Passes shootObj.NewPosition, already scaled, as the wave centre, and offset
