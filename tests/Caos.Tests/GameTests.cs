@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Caos.Tests
 {
-    /// <summary>The jobs of shared/GAME.md, played on the real game as a player plays them.</summary>
+    /// <summary>What a player does, played on the real game as a player plays it.</summary>
     public class GameTests
     {
         static IEnumerable<Func<bool>> Wait(Play p, int frames)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Caos.Tests
 {
-    /// <summary>The rules that the jobs rest on.</summary>
+    /// <summary>The rules that play rests on.</summary>
     public class RulesTests
     {
         [Fact]
